@@ -1,0 +1,8 @@
+namespace Alnotor
+{
+
+	public interface IAdvancedInfoLogProvider
+	{
+		string CurrentAdditionalInfo { get; }
+	}
+}
