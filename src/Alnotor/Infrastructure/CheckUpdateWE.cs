@@ -339,9 +339,9 @@ namespace Alnotor.Infrastructure
 			try
 			{
 				if (string.IsNullOrEmpty(path))
-					path = CheckUpdate.PATH_SERVER;
+					path = PATH_SERVER;
 
-				return IsUpdateAvailableFullInfo(path, name, versionCurrent, updateTags, "", true);
+				return IsUpdateAvailableFullInfo(path, name, versionCurrent, name, updateTags, true);
 			}
 			catch (Exception)
 			{

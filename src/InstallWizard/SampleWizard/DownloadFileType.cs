@@ -1,9 +1,6 @@
 using Alnotor;
-using Alnotor.Common;
 using Alnotor.Infrastructure;
-using Alnotor.MSIWrapper;
 using Alnotor.Web.Configuration;
-using Microsoft.Deployment.WindowsInstaller;
 
 namespace InstallWizard.SampleWizard
 {

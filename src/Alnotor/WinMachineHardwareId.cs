@@ -1,0 +1,12 @@
+using System;
+
+namespace Alnotor
+{
+	public static class WinMachineHardwareId
+	{
+		public static string WinPrefixValue()
+		{
+			return Environment.MachineName;
+		}
+	}
+}
