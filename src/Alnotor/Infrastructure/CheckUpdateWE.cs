@@ -83,7 +83,11 @@ namespace Alnotor.Infrastructure
 				}
 			}
 			else
-				return null;
+			{
+				XmlDocument xmlDoc = new XmlDocument();
+				xmlDoc.Load(path);
+				return xmlDoc;
+			}
 		}
 
 		#region file url
@@ -663,7 +667,7 @@ namespace Alnotor.Infrastructure
 			Version curVer = Alnotor.Infrastructure.PlatformComponents.GetMsiPlatformVersion(true);
 			Log.Write("curVer = " + curVer.ToString());
 
-			return IsUpdateAvailableFullInfo("Platform", curVer, "Mobile SMARTS", "", true);
+			return IsUpdateAvailableFullInfo("Platform", curVer, "Mobile SMARTS", "", forceLastVersion);
 		}
 
 		public static SoftwareVersionDescriptionWE IsPlatformUpdateAvailable4()
