@@ -36,7 +36,7 @@ namespace Alnotor.Infrastructure
 			if (configFileList.AppSettings.ContainsKey("CustomUpdatePath"))
 				return configFileList.AppSettings["CustomUpdatePath"];
 
-			return CheckUpdateWE.PATH_SERVER;
+			return PATH_SERVER;
 		}
 
 		public static string UpdatesBasePath
@@ -52,9 +52,9 @@ namespace Alnotor.Infrastructure
 		}
 
 
-		private static string GetFileUpdateName(System.Globalization.CultureInfo ci)
+		private static string GetFileUpdateName(CultureInfo ci)
 		{
-			if (ci == null || ci == System.Globalization.CultureInfo.InvariantCulture)
+			if (ci == null || ci == CultureInfo.InvariantCulture)
 				return FILE_UPDATE + ".xml";
 
 			return FILE_UPDATE + "." + ci.TwoLetterISOLanguageName.ToLower() + ".xml";
@@ -175,7 +175,7 @@ namespace Alnotor.Infrastructure
 						verPath = verPathNode.InnerText;
 
 					string productPath = path + (string.IsNullOrEmpty(productName) ? "" : productName);
-					xmlDoc = GetUpdateFileXml(productPath + (productPath.EndsWith("/") ? verPath : "/" + verPath) + "/update", isLocal);
+					xmlDoc = GetUpdateFileXml(productPath + (productPath.EndsWith("/") ? verPath : "/" + verPath) + "/" + FILE_UPDATE, isLocal);
 					XmlNode verNode = xmlDoc.SelectSingleNode("update/version");
 
 					Version verx = new Version(verNode.InnerText);
@@ -389,9 +389,8 @@ namespace Alnotor.Infrastructure
 				if (string.IsNullOrEmpty(baseServerUrl))
 					return null;
 
-				string strBaseServerUlr = baseServerUrl;
-				Log.Write("Checking update " + strBaseServerUlr);
-				string strPathService = Path.Combine(strBaseServerUlr, strName);
+				Log.Write("Checking update " + baseServerUrl);
+				string strPathService = Path.Combine(baseServerUrl, strName);
 				strPathService = Path.Combine(strPathService, FILE_VERSIONS);
 
 				WebClientTimeout client = new WebClientTimeout();
@@ -407,10 +406,10 @@ namespace Alnotor.Infrastructure
 				{
 					Log.Write("Error downloading " + strPathService);
 
-					if (strBaseServerUlr.StartsWith(PATH_SERVER))
+					if (baseServerUrl.StartsWith(PATH_SERVER))
 					{
-						strBaseServerUlr = PATH_SERVER_RESERVE + strBaseServerUlr.Substring(PATH_SERVER.Length);
-						strPathService = Path.Combine(strBaseServerUlr, strName);
+						baseServerUrl = PATH_SERVER_RESERVE + baseServerUrl.Substring(PATH_SERVER.Length);
+						strPathService = Path.Combine(baseServerUrl, strName);
 						strPathService = Path.Combine(strPathService, FILE_VERSIONS);
 						result = client.DownloadData(strPathService);
 					}
@@ -421,8 +420,6 @@ namespace Alnotor.Infrastructure
 				MemoryStream ms1 = new MemoryStream(result);
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.Load(ms1);
-
-				Version ver = new Version(0, 0, 0, 0);
 
 				SoftwareVersionDescriptionWE result2 = new SoftwareVersionDescriptionWE();
 				result2.ProductName = name;
@@ -442,7 +439,7 @@ namespace Alnotor.Infrastructure
 						if (verPathNode != null)
 							verPath = verPathNode.InnerText;
 
-						string strVerFolder = Path.Combine(strBaseServerUlr, strName);
+						string strVerFolder = Path.Combine(baseServerUrl, strName);
 						strVerFolder = Path.Combine(strVerFolder, verPath);
 
 						CultureInfo currentCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
@@ -463,7 +460,7 @@ namespace Alnotor.Infrastructure
 						}
 						catch (WebException)
 						{
-							strVerFolder = Path.Combine(strBaseServerUlr, strName);
+							strVerFolder = Path.Combine(baseServerUrl, strName);
 							strVerFolder = Path.Combine(strVerFolder, verPath);
 							strVerFolder = Path.Combine(strVerFolder, GetFileUpdateName(null));
 
@@ -519,7 +516,7 @@ namespace Alnotor.Infrastructure
 									continue;
 							}
 
-							result2.DirectUpdateBasePath = strBaseServerUlr;
+							result2.DirectUpdateBasePath = baseServerUrl;
 							result2.Version = verx1;
 							result2.Forced = forced;
 
@@ -651,7 +648,7 @@ namespace Alnotor.Infrastructure
 		{
 			public int Timeout = 30 * 1000;
 
-			protected override WebRequest GetWebRequest(System.Uri address)
+			protected override WebRequest GetWebRequest(Uri address)
 			{
 				HttpWebRequest request = (HttpWebRequest)base.GetWebRequest(address);
 				request.Method = "GET";
@@ -664,7 +661,7 @@ namespace Alnotor.Infrastructure
 
 		public static SoftwareVersionDescriptionWE IsPlatformUpdateAvailable(bool forceLastVersion)
 		{
-			Version curVer = Alnotor.Infrastructure.PlatformComponents.GetMsiPlatformVersion(true);
+			Version curVer = PlatformComponents.GetMsiPlatformVersion(true);
 			Log.Write("curVer = " + curVer.ToString());
 
 			return IsUpdateAvailableFullInfo("Platform", curVer, "Mobile SMARTS", "", forceLastVersion);
