@@ -178,7 +178,7 @@ namespace Alnotor.Infrastructure
 					xmlDoc = GetUpdateFileXml(productPath + (productPath.EndsWith("/") ? verPath : "/" + verPath) + "/" + FILE_UPDATE, isLocal);
 					XmlNode verNode = xmlDoc.SelectSingleNode("update/version");
 
-					Version verx = new Version(verNode.InnerText);
+					Version updateVersion = new Version(verNode.InnerText);
 
 					XmlNode updateTagsNode = xmlDoc.SelectSingleNode("update/updateTags");
 					string tags = string.Empty;
@@ -187,7 +187,7 @@ namespace Alnotor.Infrastructure
 						tags = updateTagsNode.InnerText;
 					}
 
-					if (verx > result.Version && checkTags(tags, updateTags))
+					if (updateVersion > result.Version && checkTags(tags, updateTags))
 					{
 						if (updateTagsNode != null)
 						{
@@ -197,7 +197,7 @@ namespace Alnotor.Infrastructure
 						XmlNode fileNode = xmlDoc.SelectSingleNode("update/file");
 						if (fileNode == null) continue;
 						string file = fileNode.InnerText;
-						result.Version = verx;
+						result.Version = updateVersion;
 
 						XmlNode dateNode = xmlDoc.SelectSingleNode("update/date");
 						if (dateNode != null)
@@ -221,7 +221,7 @@ namespace Alnotor.Infrastructure
 						XmlNode descriptionNode = xmlDoc.SelectSingleNode("update/description");
 						if (descriptionNode != null && !string.IsNullOrEmpty(descriptionNode.InnerXml.Trim()))
 						{
-							result.Description = string.Format("{0}\r\n{1}\r\n\r\n{2}", verx.ToString(), descriptionNode.InnerXml.Trim(), result.Description);
+							result.Description = string.Format("{0}\r\n{1}\r\n\r\n{2}", updateVersion.ToString(), descriptionNode.InnerXml.Trim(), result.Description);
 						}
 					}
 				}
@@ -263,7 +263,7 @@ namespace Alnotor.Infrastructure
 					xmlDoc.Load(folder);
 					XmlNode verNode = xmlDoc.SelectSingleNode("update/version");
 
-					Version verx = new Version(verNode.InnerText);
+					Version updateVersion = new Version(verNode.InnerText);
 
 					XmlNode updateTagsNode = xmlDoc.SelectSingleNode("update/updateTags");
 					string tags = string.Empty;
@@ -272,7 +272,7 @@ namespace Alnotor.Infrastructure
 						tags = updateTagsNode.InnerText;
 					}
 
-					if (verx > result.Version && checkTags(tags, updateTags))
+					if (updateVersion > result.Version && checkTags(tags, updateTags))
 					{
 						if (updateTagsNode != null)
 							result.UpdateTags = updateTagsNode.InnerText;
@@ -280,7 +280,7 @@ namespace Alnotor.Infrastructure
 						XmlNode fileNode = xmlDoc.SelectSingleNode("update/file");
 						if (fileNode == null) continue;
 						string file = fileNode.InnerText;
-						result.Version = verx;
+						result.Version = updateVersion;
 
 						XmlNode dateNode = xmlDoc.SelectSingleNode("update/date");
 						if (dateNode != null)
@@ -304,7 +304,7 @@ namespace Alnotor.Infrastructure
 						XmlNode descriptionNode = xmlDoc.SelectSingleNode("update/description");
 						if (descriptionNode != null && !string.IsNullOrEmpty(descriptionNode.InnerXml.Trim()))
 						{
-							result.Description = string.Format("{0}\r\n{1}\r\n\r\n{2}", verx.ToString(), descriptionNode.InnerXml.Trim(), result.Description);
+							result.Description = string.Format("{0}\r\n{1}\r\n\r\n{2}", updateVersion.ToString(), descriptionNode.InnerXml.Trim(), result.Description);
 						}
 					}
 				}
@@ -421,16 +421,16 @@ namespace Alnotor.Infrastructure
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.Load(ms1);
 
-				SoftwareVersionDescriptionWE result2 = new SoftwareVersionDescriptionWE();
-				result2.ProductName = name;
-				result2.Version = new Version(0, 0, 0, 0);
+				SoftwareVersionDescriptionWE versionDescription = new SoftwareVersionDescriptionWE();
+				versionDescription.ProductName = name;
+				versionDescription.Version = new Version(0, 0, 0, 0);
 
 				foreach (XmlNode node in xmlDoc.SelectNodes("update/versions/version"))
 				{
 					string verName = node.SelectSingleNode("name").InnerText;
-					var verx = new Version(verName);
+					var ver = new Version(verName);
 
-					if (verx <= versionCurrent) continue;
+					if (ver <= versionCurrent) continue;
 					try
 					{
 						string verPath = verName;
@@ -474,7 +474,7 @@ namespace Alnotor.Infrastructure
 
 						XmlNode verNode = xmlDoc.SelectSingleNode("update/version");
 
-						Version verx1 = new Version(verNode.InnerText);
+						Version updateVersion = new Version(verNode.InnerText);
 
 						XmlNode forcedNode = xmlDoc.SelectSingleNode("update/forced");
 						bool forced = false;
@@ -498,11 +498,11 @@ namespace Alnotor.Infrastructure
 							tags = updateTagsNode.InnerText;
 						}
 
-						if (verx1 > result2.Version && checkTags(tags, updateTags))
+						if (updateVersion > versionDescription.Version && checkTags(tags, updateTags))
 						{
 							if (updateTagsNode != null)
 							{
-								result2.UpdateTags = updateTagsNode.InnerText;
+								versionDescription.UpdateTags = updateTagsNode.InnerText;
 							}
 
 							XmlNode fileNode = xmlDoc.SelectSingleNode("update/file");
@@ -512,18 +512,18 @@ namespace Alnotor.Infrastructure
 
 							if (!forceLastVersion)
 							{
-								if (!CheckUpdateAvailableByPercent(distribution, verx + file))
+								if (!CheckUpdateAvailableByPercent(distribution, ver + file))
 									continue;
 							}
 
-							result2.DirectUpdateBasePath = baseServerUrl;
-							result2.Version = verx1;
-							result2.Forced = forced;
+							versionDescription.DirectUpdateBasePath = baseServerUrl;
+							versionDescription.Version = updateVersion;
+							versionDescription.Forced = forced;
 
 							XmlNode dateNode = xmlDoc.SelectSingleNode("update/date");
 							if (dateNode != null)
 							{
-								result2.ReleaseDate = DateTime.ParseExact(dateNode.InnerText,
+								versionDescription.ReleaseDate = DateTime.ParseExact(dateNode.InnerText,
 									"dd.MM.yyyy HH:mm:ss",
 									CultureInfo.CurrentCulture);
 							}
@@ -534,11 +534,11 @@ namespace Alnotor.Infrastructure
 							{
 								if (bool.Parse(fromdownloadsNode.InnerText))
 								{
-									result2.FilePath = PATH_SERVER_ROOT + "/downloads/" + file;
+									versionDescription.FilePath = PATH_SERVER_ROOT + "/downloads/" + file;
 								}
 								else
 								{
-									result2.FilePath = file;
+									versionDescription.FilePath = file;
 								}
 							}
 
@@ -546,21 +546,21 @@ namespace Alnotor.Infrastructure
 								xmlDoc.SelectSingleNode("update/description");
 							if (descriptionNode != null && !string.IsNullOrEmpty(descriptionNode.InnerXml.Trim()))
 							{
-								result2.Description =
+								versionDescription.Description =
 									string.Format("{0}\r\n{1}\r\n\r\n{2}",
-										verx1.ToString(),
+										updateVersion.ToString(),
 										descriptionNode.InnerXml.Trim(),
-										result2.Description);
+										versionDescription.Description);
 
 							}
 							//platform
 							if (strName.StartsWith("Platform"))
 							{
-								result2.ShowForAll = false;
+								versionDescription.ShowForAll = false;
 								XmlNode showForAllNode = xmlDoc.SelectSingleNode("update/showforall");
 								if (showForAllNode != null)
 								{
-									result2.ShowForAll = string.Equals(showForAllNode.InnerText, "true", StringComparison.InvariantCultureIgnoreCase);
+									versionDescription.ShowForAll = string.Equals(showForAllNode.InnerText, "true", StringComparison.InvariantCultureIgnoreCase);
 								}
 							}
 
@@ -572,9 +572,9 @@ namespace Alnotor.Infrastructure
 				}
 
 				//versions info for last avaliable update
-				result2.Description = result2.Description.Trim();
-				if (result2.Version > versionCurrent)
-					return result2;
+				versionDescription.Description = versionDescription.Description.Trim();
+				if (versionDescription.Version > versionCurrent)
+					return versionDescription;
 				return null;
 			}
 			catch (WebException ex)
@@ -596,8 +596,8 @@ namespace Alnotor.Infrastructure
 			if (percents >= 100)
 				return true;
 			byte bytePC = Compact.Common.CRC8.GetCRC(WinMachineHardwareId.WinPrefixValue());
-			byte byteInt = Compact.Common.CRC8.GetCRC(seed);
-			if ((bytePC ^ byteInt) < percents * 2.56)
+			byte byteSeed = Compact.Common.CRC8.GetCRC(seed);
+			if ((bytePC ^ byteSeed) < percents * 2.56)
 				return true;
 			return false;
 		}
